@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TapToStart : MonoBehaviour {
+    public void TapStart()
+    {
+        Application.LoadLevel("Instructions");
+    }
+}

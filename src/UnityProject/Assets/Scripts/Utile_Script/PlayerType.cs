@@ -1,0 +1,5 @@
+public enum PlayerType
+{
+    Player1,
+    Player2
+}
