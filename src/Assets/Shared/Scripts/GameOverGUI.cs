@@ -11,6 +11,7 @@ public class GameOverGUI : MonoBehaviour {
     }
 
     public void RestartGame() {
+        Destroy(Singleton<PlayersResourceManager>.instance.gameObject);
         Application.LoadLevel("Intro");
     }
 }

@@ -38,6 +38,7 @@ public class PlayersResourceManager : Singleton<PlayersResourceManager>
     // Use this for initialization
     void Start()
     {
+        DontDestroyOnLoad(gameObject);
         playerResourcesRequirements = new Dictionary<Resource.ResourceType, int>[playerQuantity];
         playerCurrentResources = new Dictionary<Resource.ResourceType, int>[playerQuantity];
 
