@@ -46,6 +46,9 @@ namespace UnityEngine {
             Physics2D.Step();
             Send("Update");
             foreach (Invocation i in invokes.Where(i => i.due <= time + 1e-6).ToList()) {
+                if (!invokes.Contains(i)) {
+                    continue;
+                }
                 if (i.repeat > 0) {
                     i.due += i.repeat;
                 }
