@@ -16,7 +16,7 @@ public class Field {
         return piece;
     }
 
-    static string Screen(Component c) { return c.GetComponentInChildren<Animator>().ToString(); }
+    static string Animation(Component c) { return c.GetComponentInChildren<Animator>().ToString(); }
 
     static void Play() {
         Host.Start();
@@ -108,7 +108,7 @@ public class Field {
         Resource resource = Spawned<Resource>(0);
         Minion minion = GatherFrom(resource);
         Run("wait 15");
-        Assert.Contains("Carry=True", Screen(minion));
+        Assert.Contains("Carry=True", Animation(minion));
         Assert.Equal(9, resource.Collect(10));
         Assert.DoesNotContain("at (2.00, -8.00, 0.00)", Run("look"));
     }
@@ -131,7 +131,7 @@ public class Field {
         Minion minion = GatherFrom(resource);
         string screen = Run("wait 15", "tap 1 0 -5", "press Player1 FollowMe", "press Player1 Return", "wait 10", "look");
         Assert.Contains("Player1Center/UI/Resource" + ((int)resource.Type + 1) + "Text text 1\n", screen);
-        Assert.DoesNotContain("Carry=True", Screen(minion));
+        Assert.DoesNotContain("Carry=True", Animation(minion));
     }
 
     [Fact]
@@ -139,7 +139,7 @@ public class Field {
         Play();
         Minion minion = Put(Spawned<Minion>(0), 3, -6);
         Run("tap 1 3 -6", "tap 1 0 -5", "press Player1 DefendOrder", "tap 1 5 -9", "tap 1 4 -8", "wait 6");
-        Assert.Contains("Burry=True", Screen(minion));
+        Assert.Contains("Burry=True", Animation(minion));
         Assert.InRange(Vector2.Distance(minion.transform.position, new Vector2(4, -8)), 0, 2);
         Put(MainCharacter.player2, 5, -7);
         Run("wait 0.1");
@@ -155,7 +155,7 @@ public class Field {
         Minion minion = Put(Spawned<Minion>(0), 3, -6);
         string screen = Run("tap 1 3 -6", "tap 1 0 -5", "press Player1 StealOrder", "tap 1 7 -9", "tap 1 4 -8", "wait 14", "look");
         Assert.Contains("Player2Center/UI/Resource2Text text 1\n", screen);
-        Assert.Contains("Carry=True", Screen(minion));
+        Assert.Contains("Carry=True", Animation(minion));
     }
 
     [Fact]
@@ -177,12 +177,12 @@ public class Field {
         Run("tap 1 0 -5", "press Player1 GatherOrder", "tap 1 5 -9", "tap 1 2 -8");
         resource.Collect(10);
         Run("wait 15");
-        Assert.DoesNotContain("Carry=True", Screen(minion));
+        Assert.DoesNotContain("Carry=True", Animation(minion));
 
         Put(GameObject.Find("/Player2Center").transform, 6, -8);
         string screen = Run("tap 1 0 -5", "press Player1 FollowMe", "press Player1 StealOrder", "tap 1 7 -9", "tap 1 6 -8", "wait 14", "look");
         Assert.Null(minion.transform.parent);
-        Assert.DoesNotContain("Carry=True", Screen(minion));
+        Assert.DoesNotContain("Carry=True", Animation(minion));
         Assert.Contains("Player2Center/UI/Resource2Text text 0\n", screen);
     }
 
