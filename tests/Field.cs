@@ -49,6 +49,11 @@ public class Field {
             Assert.InRange(p.x, -10, 10);
             Assert.InRange(p.y, -4, 4);
         });
+        // A spawner set elsewhere fills its own box.
+        GameObject moved = (GameObject)UnityEngine.Object.Instantiate(GameObject.Find("/Spawner"));
+        moved.transform.position = new Vector3(20, 0, 0);
+        Run("wait 0.02");
+        Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(Resource)).Cast<Component>().Except(pieces), piece => Assert.InRange(piece.transform.position.x, 10, 30));
     }
 
     [Fact]
@@ -67,6 +72,16 @@ public class Field {
         Run("drag 2 -3 6 0 100 1");
         Assert.Contains("DownWalk", other.seen);
         Assert.InRange(MainCharacter.player2.transform.position.y, -1, 0.5f);
+        // A finger the system cancels is let go: the next drag of that finger starts where it goes down.
+        Vector2 down = P1.GetCamera().WorldToScreenPoint(new Vector3(0, -9, 0));
+        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Canceled }) {
+            Engine.touches = new[] { new UnityEngine.Touch { fingerId = 1, phase = phase, position = down } };
+            Engine.Frame();
+        }
+        Engine.touches = new UnityEngine.Touch[0];
+        float before = P1.transform.position.x;
+        Run("drag 1 -6 -9 100 0 1");
+        Assert.True(P1.transform.position.x > before);
     }
 
     [Fact]

@@ -2,7 +2,7 @@
 using System;
 
 namespace UnityEngine {
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -29,6 +29,7 @@ namespace UnityEngine {
 
     public static class Time {
         public static float deltaTime { get { return 0.02f; } }
+        public static float fixedDeltaTime { get { return 0.02f; } }
     }
 
     public static class Application {

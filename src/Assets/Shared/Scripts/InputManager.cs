@@ -122,7 +122,7 @@ public class InputManager : MonoBehaviour {
                 }
                 print ("WARNING FINGER NOT FOUND");
             }
-            else if (t.phase == TouchPhase.Ended) {
+            else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
                 foreach (GameTouch gt in player1Touchs) {
                     if (gt.fingerID == t.fingerId) {
                         if (gt.gameObjectClicked == null) {

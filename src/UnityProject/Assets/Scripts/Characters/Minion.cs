@@ -290,7 +290,7 @@ public class Minion : MonoBehaviour
                 }
             }
 
-            rigidbody2D.velocity = (Vector2)dist * moveSpeed * Time.deltaTime;
+            rigidbody2D.velocity = (Vector2)dist * moveSpeed * Time.fixedDeltaTime;
             alive = true;
         }
         else

@@ -70,7 +70,7 @@ public class Spawner : MonoBehaviour
 
 	void CalculateBoundaries()
 	{
-		Vector3 center = transform.TransformPoint(collider2D.bounds.center);
+		Vector3 center = collider2D.bounds.center;
 
 		Rect bounds = new Rect(0, 0, collider2D.bounds.size.x, collider2D.bounds.size.y);
 		bounds.center = new Vector2(center.x, center.y);
