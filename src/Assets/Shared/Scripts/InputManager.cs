@@ -35,7 +35,7 @@ public class InputManager : MonoBehaviour {
         if (Input.GetMouseButtonDown(0)) {
             GameTouch gt = new GameTouch();
             gt.fingerID = 0;
-            gt.firstClickScreenPoint = (Vector3)Input.mousePosition;
+            gt.firstClickScreenPoint = Input.mousePosition;
             if (Input.mousePosition.y < Screen.height / 2) {
                 gt.player1 = true;
                 gt.gameObjectClicked = this.ObjectClicked(Input.mousePosition, true);
@@ -64,7 +64,7 @@ public class InputManager : MonoBehaviour {
         else if (Input.GetMouseButtonUp(0)) {
             foreach (GameTouch gt in player1Touchs) {
                 if (gt.gameObjectClicked == null) {
-                    DragPlayer1End((Vector3)Input.mousePosition);
+                    DragPlayer1End(Input.mousePosition);
                 }
                 else {
                     ClickedObject(gt.gameObjectClicked, true);
@@ -74,7 +74,7 @@ public class InputManager : MonoBehaviour {
             }
             foreach (GameTouch gt in player2Touchs) {
                 if (gt.gameObjectClicked == null) {
-                    DragPlayer2End((Vector3)Input.mousePosition);
+                    DragPlayer2End(Input.mousePosition);
                 }
                 else {
                     ClickedObject(gt.gameObjectClicked, false);
